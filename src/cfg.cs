@@ -15,4 +15,5 @@ public class cfg
     public string nomevend { get; set; }
     public string chaveapp { get; set; }
     public string cnpj { get; set; }
+    public string mac { get; set; }
 } // cfg
