@@ -26,15 +26,14 @@ public class clientes
     public string email { get; set; }
     public string site { get; set; }
     /// <summary>
-    /// These are fields, not properties. bool and DateTime can never be null, so
-    /// NullValueHandling.Ignore has no effect on them.
+    /// bool and DateTime can never be null, so NullValueHandling.Ignore has no effect on them.
     /// </summary>
     [Newtonsoft.Json.JsonProperty(NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-    public bool bloqueado = false;
+    public bool bloqueado { get; set; } = false;
     [Newtonsoft.Json.JsonProperty(NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-    public bool credito = false;
+    public bool credito { get; set; } = false;
     [Newtonsoft.Json.JsonProperty(NullValueHandling = Newtonsoft.Json.NullValueHandling.Ignore)]
-    public DateTime cadastro = DateTime.Now;
+    public DateTime cadastro { get; set; } = DateTime.Now;
     /// <summary>
     /// Marks customers created on the device, counted by ClienteNovos.
     /// </summary>
@@ -178,7 +177,7 @@ public class empresaadapter : Android.Widget.BaseAdapter<empresa>
 
 public class produtos
 {
-    [SQLite.PrimaryKey, SQLite.AutoIncrement]
+    [SQLite.PrimaryKey]
     public long produto { get; set; }
     public long grupo { get; set; }
     public string descricao { get; set; }

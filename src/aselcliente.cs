@@ -217,18 +217,21 @@ namespace ZenlaLia
                         vcli.site = tabela.Rows[i]["Site"].ToString().Trim();
                         // Bloqueado and Credito default to false and DataCadastro to the current
                         // time when the server value does not parse.
-                        if (!bool.TryParse(tabela.Rows[i]["Bloqueado"].ToString(), out vcli.bloqueado))
+                        if (!bool.TryParse(tabela.Rows[i]["Bloqueado"].ToString(), out bool bloqueado))
                         {
-                            vcli.bloqueado = false;
+                            bloqueado = false;
                         }
-                        if (!DateTime.TryParse(tabela.Rows[i]["DataCadastro"].ToString(), out vcli.cadastro))
+                        vcli.bloqueado = bloqueado;
+                        if (!DateTime.TryParse(tabela.Rows[i]["DataCadastro"].ToString(), out DateTime cadastro))
                         {
-                            vcli.cadastro = DateTime.Now;
+                            cadastro = DateTime.Now;
                         }
-                        if (!bool.TryParse(tabela.Rows[i]["Credito"].ToString(), out vcli.credito))
+                        vcli.cadastro = cadastro;
+                        if (!bool.TryParse(tabela.Rows[i]["Credito"].ToString(), out bool credito))
                         {
-                            vcli.credito = false;
+                            credito = false;
                         }
+                        vcli.credito = credito;
                         vcli.novo = false;
                         bdados.IncluirCliente(vcli);
                     }

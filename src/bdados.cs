@@ -585,8 +585,8 @@ namespace ZenlaLia
         } // ListarProdutos
 
         /// <summary>
-        /// produto is AutoIncrement, so SQLite-net assigns it when the value is 0. An explicit
-        /// nonzero id is kept, and a duplicate id makes the insert fail.
+        /// produto is the primary key and is kept as given, so a duplicate id makes the insert
+        /// fail.
         /// </summary>
         public static bool IncluirProdutos(produtos prod)
         {
