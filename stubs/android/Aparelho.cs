@@ -274,6 +274,7 @@ namespace Android.App
             string linha;
             while (!Aparelho.Encerrado && (linha = Console.ReadLine()) != null && linha.Trim() != "sair")
             {
+                Console.WriteLine("> " + linha);
                 try { Aparelho.Comando(linha); }
                 catch (Exception ex) { Console.WriteLine(ex.Message); }
                 Console.WriteLine(Aparelho.Tela());
