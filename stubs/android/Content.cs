@@ -24,16 +24,12 @@ namespace Android.Content
         internal Type Tipo { get; }
     }
 
-    public class DialogClickEventArgs : EventArgs
-    {
-        public DialogClickEventArgs(int which) { Which = which; }
-        public int Which { get; }
-    }
+    public class DialogClickEventArgs : EventArgs { }
 }
 
 namespace Android.App
 {
-    public enum Result { Canceled = 0, FirstUser = 1, Ok = -1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
@@ -85,8 +81,8 @@ namespace Android.App
 
         internal void Responder(bool positivo)
         {
-            if (positivo) { Sim?.Invoke(this, new DialogClickEventArgs(-1)); }
-            else { Nao?.Invoke(this, new DialogClickEventArgs(-2)); }
+            if (positivo) { Sim?.Invoke(this, new DialogClickEventArgs()); }
+            else { Nao?.Invoke(this, new DialogClickEventArgs()); }
         }
 
         public class Builder : Java.Lang.Object

@@ -34,8 +34,8 @@ namespace Android.Util
 
 namespace Android.Content.PM
 {
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
-    public enum Permission { Denied = -1, Granted = 0 }
+    public enum ScreenOrientation { Portrait = 1 }
+    public enum Permission { Granted = 0 }
 }
 
 namespace AndroidX.AppCompat.App

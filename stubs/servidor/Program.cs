@@ -6,6 +6,7 @@ using MySqlConnector;
 
 var construtor = WebApplication.CreateBuilder(args);
 construtor.WebHost.UseUrls("http://127.0.0.1:63313");
+construtor.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
 var app = construtor.Build();
 
 app.MapPost("/api/geral", async (HttpRequest requisicao) =>

@@ -50,7 +50,8 @@ if ! curl -s -m 5 -o /dev/null -X POST "$URL"; then
             </dev/null >"$LOG" 2>&1; then
         tail -30 "$LOG"; exit 1
     fi
-    (cd "$AQUI" && setsid nohup dotnet bin/Release/net10.0/servidor.dll </dev/null >>"$LOG" 2>&1 &)
+    cd "$AQUI"
+    setsid nohup dotnet bin/Release/net10.0/servidor.dll </dev/null >>"$LOG" 2>&1 &
 fi
 for _ in $(seq 60); do
     if responde | grep -q '"erro":""'; then echo "servidor atende em $URL"; exit 0; fi
