@@ -74,13 +74,13 @@ namespace ZenlaLia
             try
             {
                 if (prod == null) { return; }
-                if (!pub.ENumerico(eqtde.Text.Trim()) || double.Parse(eqtde.Text.Trim()) <= 0)
+                if (pub.ENumerico(eqtde.Text.Trim())) { qtde = double.Parse(eqtde.Text.Trim()); }
+                if (qtde <= 0)
                 {
                     Toast.MakeText(this, "LP: Cantidad invalida...", ToastLength.Long).Show();
                     Toast.MakeText(this, "LP: Cantidad invalida...", ToastLength.Long).Show();
                     return;
                 }
-                qtde = double.Parse(eqtde.Text.Trim());
                 item = new vendasitens();
                 item.itemno = pub.listaitens.Count + 1;
                 item.produto = prod.produto;

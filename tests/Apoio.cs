@@ -66,24 +66,23 @@ namespace ZenlaLia.Tests
             }
         }
 
-        /// <summary>Runs SQL on the company's server through the app's own API call.</summary>
-        public static void Servidor(string sql)
-        {
-            cfg antes = pub.configura;
-            pub.configura ??= new cfg { servlocal = "", servremoto = "" };
-            bool feito = pub.APIExecutar(sql);
-            pub.configura = antes;
-            Assert.True(feito, pub.erro);
-        }
+        /// <summary>Runs SQL on the company's server through the app's own API calls.</summary>
+        public static void Servidor(string sql) => Assert.True(NoServidor(() => pub.APIExecutar(sql)), pub.erro);
 
         public static DataTable LerServidor(string sql)
         {
-            cfg antes = pub.configura;
-            pub.configura ??= new cfg { servlocal = "", servremoto = "" };
-            DataTable tabela = pub.APILer(sql);
-            pub.configura = antes;
+            DataTable tabela = NoServidor(() => pub.APILer(sql));
             Assert.True(tabela != null, pub.erro);
             return tabela;
+        }
+
+        private static T NoServidor<T>(Func<T> chamada)
+        {
+            cfg antes = pub.configura;
+            pub.configura ??= new cfg { servlocal = "", servremoto = "" };
+            T resposta = chamada();
+            pub.configura = antes;
+            return resposta;
         }
 
         public static void LimparServidor()
