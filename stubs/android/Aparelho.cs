@@ -195,7 +195,7 @@ namespace Android.App
             }
         }
 
-        internal static View Inflar(string pasta, int recurso, Context contexto) => Construir(Ler("Layout", recurso).Root, null);
+        internal static View Inflar(int recurso) => Construir(Ler("Layout", recurso).Root, null);
 
         private static View Construir(XElement elemento, ViewGroup pai)
         {

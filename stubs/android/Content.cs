@@ -59,7 +59,7 @@ namespace Android.App
         protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Android.Content.PM.Permission[] grantResults) { }
 
-        public void SetContentView(int layoutResID) { Raiz = Aparelho.Inflar("layout", layoutResID, this); }
+        public void SetContentView(int layoutResID) { Raiz = Aparelho.Inflar(layoutResID); }
         public T FindViewById<T>(int id) where T : View => Raiz?.FindViewById<T>(id);
         public void StartActivityForResult(Intent intent, int requestCode) => Aparelho.Depois(() => Aparelho.Abrir(intent.Tipo, this, requestCode));
         public void Finish() => Aparelho.Depois(() => Aparelho.Fechar(this));

@@ -45,10 +45,8 @@ namespace Android.Views
 
     public class LayoutInflater
     {
-        private readonly Context contexto;
-        private LayoutInflater(Context context) { contexto = context; }
-        public static LayoutInflater FromContext(Context context) => new LayoutInflater(context);
-        public View Inflate(int resource, ViewGroup root, bool attachToRoot) => Android.App.Aparelho.Inflar("layout", resource, contexto);
+        public static LayoutInflater FromContext(Context context) => new LayoutInflater();
+        public View Inflate(int resource, ViewGroup root, bool attachToRoot) => Android.App.Aparelho.Inflar(resource);
     }
 
     public interface IMenuItem
