@@ -62,16 +62,17 @@ namespace Android.Graphics.Pdf
                 string conteudo = paginas[i].Canvas.Operadores.ToString();
                 objetos.Add("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 " + paginas[i].Info.Largura + " " + paginas[i].Info.Altura + "] " +
                             "/Resources << /Font << /F1 3 0 R /F2 4 0 R >> >> /Contents " + (6 + 2 * i) + " 0 R >>");
-                objetos.Add("<< /Length " + Encoding.Latin1.GetByteCount(conteudo) + " >>\nstream\n" + conteudo + "endstream");
+                objetos.Add("<< /Length " + conteudo.Length + " >>\nstream\n" + conteudo + "endstream");
             }
+            // Latin-1 writes one byte a character, so a length in characters is the offset in bytes.
             var pdf = new StringBuilder("%PDF-1.4\n");
             var posicoes = new List<int>();
             foreach (string objeto in objetos)
             {
-                posicoes.Add(Encoding.Latin1.GetByteCount(pdf.ToString()));
+                posicoes.Add(pdf.Length);
                 pdf.Append(posicoes.Count + " 0 obj\n" + objeto + "\nendobj\n");
             }
-            int xref = Encoding.Latin1.GetByteCount(pdf.ToString());
+            int xref = pdf.Length;
             pdf.Append("xref\n0 " + (objetos.Count + 1) + "\n0000000000 65535 f \n");
             foreach (int posicao in posicoes) { pdf.Append(posicao.ToString("D10") + " 00000 n \n"); }
             pdf.Append("trailer\n<< /Size " + (objetos.Count + 1) + " /Root 1 0 R >>\nstartxref\n" + xref + "\n%%EOF\n");
