@@ -195,8 +195,8 @@ namespace ZenlaLia {
 					eruc.Text = cli.ruc.Trim();
 					erazao.Text = cli.razaosocial.Trim();
 					enome.Text = cli.nomefantasia.Trim();
-					eendereco.Text = cli.endereco.Trim();
-					etelefone.Text = cli.telefones.Trim();
+					eendereco.Text = cli.endereco?.Trim();
+					etelefone.Text = cli.telefones?.Trim();
 				}
 				return;
 			}
@@ -204,6 +204,7 @@ namespace ZenlaLia {
 			{
 				atividade.Dispose(); GC.Collect();
 				CalcularTotal();
+				MontarListaProdutos();
 				return;
 			}
 		}
@@ -364,6 +365,8 @@ namespace ZenlaLia {
 					{
 						Toast.MakeText(this, "(" + ind.ToString() + ")" + bdados.resultado, ToastLength.Long).Show();
 						Toast.MakeText(this, "(" + ind.ToString() + ")" + bdados.resultado, ToastLength.Long).Show();
+						bdados.LimparVendasItens(pub.vendaatual);
+						bdados.ExcluirVenda(pub.vendaatual);
 						return;
 					}
 				}
@@ -380,6 +383,7 @@ namespace ZenlaLia {
 				efecha.Text = "";
 				epago.Text = "";
 				pub.vendaatual = bdados.ProximaVenda();
+				uid = System.Guid.NewGuid().ToString();
 				epedido.Text = pub.vendaatual.ToString("000");
 				edata.Text = System.DateTime.Now.ToString("dd/MM/yyyy");
 				MontarListaProdutos();

@@ -312,6 +312,9 @@ namespace ZenlaLia
 			// aapt resource value: 0x7f05002c
 			public const int txtACLEuf = 2131034156;
 			
+			// aapt resource value: 0x7f050062
+			public const int txtAEMeruc = 2131034210;
+			
 			// aapt resource value: 0x7f05003d
 			public const int txtAEMrazao = 2131034173;
 			

@@ -224,8 +224,8 @@ namespace ZenlaLia
                 eruc.Text = cli.ruc.Trim();
                 erazao.Text = cli.razaosocial.Trim();
                 enome.Text = cli.nomefantasia.Trim();
-                etelefone.Text = cli.telefones.Trim();
-                eendereco.Text = cli.endereco.Trim();
+                etelefone.Text = cli.telefones?.Trim();
+                eendereco.Text = cli.endereco?.Trim();
                 ecidade.Text = cli.cidade.Trim();
                 edepto.Text = cli.departamento.Trim();
             }
@@ -339,7 +339,7 @@ namespace ZenlaLia {
 
             lvisivel = FindViewById<LinearLayout>(Resource.Id.lnConexao);
 
-            eruc = FindViewById<EditText>(Resource.Id.txtAEMruc);
+            eruc = FindViewById<EditText>(Resource.Id.txtAEMeruc);
 
             bok = FindViewById<Button>(Resource.Id.btnAEMok);
             bok.Click += delegate
@@ -532,9 +532,16 @@ namespace ZenlaLia
                 D.FinishPage(P);
                 var stream = new MemoryStream();
                 var fileOutputStream = new Java.IO.FileOutputStream(F2.AbsoluteFile.ToString(), false);
-                D.WriteTo(stream);
-                fileOutputStream.Write(stream.ToArray(), 0, (int)stream.Length);
-                fileOutputStream.Close();
+                try
+                {
+                    D.WriteTo(stream);
+                    fileOutputStream.Write(stream.ToArray(), 0, (int)stream.Length);
+                }
+                finally
+                {
+                    fileOutputStream.Close();
+                    D.Close();
+                }
 
                 System.Threading.Thread.Sleep(2000);
 
@@ -659,7 +666,7 @@ namespace ZenlaLia
 
                 drv = "{ \"sender\" : \"" + pub.TextoTo64(drv) + "\", \"type\" : \"" + pub.TextoTo64(tipo) + "\" }";
 
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://server.example:63331/par/trocas/ler");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://server.example:63331/par/trocas/ler");
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Accept = "application/json";
                 httpWebRequest.Method = "POST";
@@ -672,8 +679,8 @@ namespace ZenlaLia
                 {
                     requestStream.Write(data, 0, data.Length);
                 }
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream());
+                using var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                using var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream());
                 result = streamReader.ReadToEnd();
 
                 try
@@ -704,7 +711,7 @@ namespace ZenlaLia
             {
                 drv = "{ \"sender\" : \"" + pub.TextoTo64(pub.mac.Trim() + ":" + pub.configura.cnpj.Trim()) + "\", \"type\" : \"" + pub.TextoTo64(tipo.Trim()) + "\", \"data\" : \"" + pub.TextoTo64(json) + "\" }";
 
-                var httpWebRequest = (HttpWebRequest)WebRequest.Create("http://server.example:63331/par/trocas/incluir");
+                var httpWebRequest = (HttpWebRequest)WebRequest.Create("https://server.example:63331/par/trocas/incluir");
                 httpWebRequest.ContentType = "application/json";
                 httpWebRequest.Accept = "application/json";
                 httpWebRequest.Method = "POST";
@@ -717,8 +724,8 @@ namespace ZenlaLia
                 {
                     requestStream.Write(data, 0, data.Length);
                 }
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream());
+                using var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                using var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream());
                 result = streamReader.ReadToEnd();
 
                 return true;
@@ -747,8 +754,8 @@ namespace ZenlaLia
                 {
                     requestStream.Write(data, 0, data.Length);
                 }
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream());
+                using var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
+                using var streamReader = new System.IO.StreamReader(httpResponse.GetResponseStream());
                 result = streamReader.ReadToEnd();
 
                 return result;

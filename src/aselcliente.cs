@@ -91,8 +91,8 @@ namespace ZenlaLia
 
             lista.ItemClick += (s, e) =>
             {
-                // pub.cliente is written before the mode check, so in "S" mode a blocked customer
-                // still leaves its id in pub.cliente even though the screen stays open.
+                // pub.cliente is written before the mode check; in "S" mode a blocked customer
+                // clears it again below, so leaving the screen returns no customer.
                 pub.cliente = lcli[e.Position].cliapp;
                 if (pub.modo == "E")
                 {
@@ -110,6 +110,7 @@ namespace ZenlaLia
                         // paths.
                         Toast.MakeText(this, "Cliente Bloqueado...", ToastLength.Long).Show();
                         Toast.MakeText(this, "Cliente Bloqueado...", ToastLength.Long).Show();
+                        pub.cliente = 0L;
                     }
                     else
                     {
@@ -153,15 +154,16 @@ namespace ZenlaLia
             //*****************************************************************************
             try
             {
-                lcli = bdados.ListarClientes(efiltro.Text.Trim());
+                List<clientes> lidos = bdados.ListarClientes(efiltro.Text.Trim());
                 // A null list means the local query failed; bdados.resultado holds the message and
-                // the old adapter stays in place.
-                if (lcli == null)
+                // the old list and adapter stay in place.
+                if (lidos == null)
                 {
                     Toast.MakeText(this, bdados.resultado, ToastLength.Long).Show();
                     Toast.MakeText(this, bdados.resultado, ToastLength.Long).Show();
                     return;
                 }
+                lcli = lidos;
                 lista = FindViewById<ListView>(Resource.Id.listaClientes);
                 lista.Adapter = new clientesadapter(this, lcli);
             }
@@ -172,8 +174,8 @@ namespace ZenlaLia
             }
         }
         /// <summary>
-        /// Replaces every local customer with the server table: the local store is cleared first,
-        /// so if the server read fails the store is left empty.
+        /// Replaces every local customer with the server table: the local store is cleared once the
+        /// server read has succeeded, so a failed read leaves it as it was.
         /// </summary>
         private void ImportarClientes()
         {
@@ -183,7 +185,6 @@ namespace ZenlaLia
             string cmd = "";
             try
             {
-                bdados.LimparClientes();
                 //Ler os Clientes no servidor.
                 cmd = "SELECT * FROM clientes ORDER BY Cliente;";
                 tabela = pub.APILer(cmd);
@@ -192,6 +193,7 @@ namespace ZenlaLia
                     pub.Alerta(this, "ERRO LENDO CLIENTES: " + pub.erro);
                     return;
                 }
+                bdados.LimparClientes();
                 i = 0;
                 for (i = 0; i < tabela.Rows.Count; i += 1)
                 {

@@ -40,7 +40,7 @@ namespace ZenlaLia
                     if (e1.Item.ItemId == Resource.Id.nav_retornar)
                     {
                         //Encerrar sem retorno.
-                        pub.cliente = 0L;
+                        pub.produto = 0L;
                         Finish();
                     }
                     else if (e1.Item.ItemId == Resource.Id.nav_importar_produtos)
@@ -127,16 +127,17 @@ namespace ZenlaLia
             }
         }
         /// <summary>
-        /// Replaces all local products with the server table, clearing the store before the read.
+        /// Replaces all local products with the server table, clearing the store only once every row
+        /// has been read and parsed.
         /// </summary>
         private void ImportarProdutos()
         {
             int i = 0;
             DataTable tabela = null;
             string cmd = "";
+            List<produtos> lidos = new List<produtos>();
             try
             {
-                bdados.LimparProdutos();
                 //Ler os Produtos no servidor.
                 cmd = "SELECT * FROM produtos ORDER BY Produto;";
                 tabela = pub.APILer(cmd);
@@ -151,7 +152,7 @@ namespace ZenlaLia
                 {
                     produtos vprod = new produtos();
                     // Unlike the customer import there is no per-row catch: the first row that
-                    // fails to parse ends the whole import, leaving only the rows already written.
+                    // fails to parse ends the whole import before the local store is touched.
                     vprod.produto = long.Parse(tabela.Rows[i]["Produto"].ToString());
                     vprod.grupo = long.Parse(tabela.Rows[i]["Grupo"].ToString());
                     vprod.descricao = tabela.Rows[i]["Descricao"].ToString().Trim();
@@ -169,10 +170,12 @@ namespace ZenlaLia
                     // example 05/03/2024 14:07:00.
                     vprod.cadastro = DateTime.Parse(tabela.Rows[i]["Cadastro"].ToString()).ToString("dd/MM/yyyy HH:mm:ss");
                     vprod.alteracao = DateTime.Parse(tabela.Rows[i]["Alteracao"].ToString()).ToString("dd/MM/yyyy HH:mm:ss");
-                    bdados.IncluirProdutos(vprod);
+                    lidos.Add(vprod);
                     vprod = null;
                 }
                 tabela.Dispose();
+                bdados.LimparProdutos();
+                foreach (produtos vprod in lidos) { bdados.IncluirProdutos(vprod); }
                 MontarProdutos();
             }
             catch (Exception ex)

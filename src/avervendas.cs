@@ -134,7 +134,13 @@ namespace ZenlaLia
                 // the next tap repeats the same action.
                 if (tratamento == "CP")
                 {
+                    pub.erro = "";
                     this.GerarPDF(this.vlista[e.Position].controle);
+                    if (pub.erro != "")
+                    {
+                        Toast.MakeText(this, pub.erro, ToastLength.Long).Show();
+                        Toast.MakeText(this, pub.erro, ToastLength.Long).Show();
+                    }
                 }
                 if (tratamento == "BV")
                 {
@@ -217,7 +223,7 @@ namespace ZenlaLia
                     // error as a toast.
                     vend = bdados.LocalizarVendas(Int64.Parse(efiltro.Text));
                     vlista = new List<vendas>();
-                    vlista.Add(vend);
+                    if (vend != null) { vlista.Add(vend); }
                 }
                 if (modo == "C")
                 {
@@ -366,6 +372,7 @@ namespace ZenlaLia
                             l_cli.credito = false;
                             l_cli.novo = true;
                         }
+                        l_vencs[i].cliente = l_cli.cliente;
                     }
 
                     uid = l_vencs[i].uid;
@@ -448,11 +455,11 @@ namespace ZenlaLia
                             }
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
                         // j still points at the item that failed, so the message names that
                         // product.
-                        pub.Alerta(this, "Gravar Produto " + l_venit[j].produto.ToString() + " - " + pub.erro);
+                        pub.Alerta(this, "Gravar Produto " + l_venit[j].produto.ToString() + " - " + ex.Message);
                         pub.APIExecutar("DELETE FROM vendasitens WHERE Controle = " + controle.ToString() + ";");
                         return;
                     }
@@ -491,9 +498,9 @@ namespace ZenlaLia
                             return;
                         }
                     }
-                    catch (Exception)
+                    catch (Exception ex)
                     {
-                        pub.Alerta(this, "Gravar Venda " + l_vencs[i].controle.ToString() + " - " + pub.erro);
+                        pub.Alerta(this, "Gravar Venda " + l_vencs[i].controle.ToString() + " - " + ex.Message);
                         pub.APIExecutar("DELETE FROM vendasitens WHERE Controle = " + controle.ToString() + ";");
                         return;
                     }
@@ -552,8 +559,8 @@ namespace ZenlaLia
 
         /// <summary>
         /// Draws an A4-sized receipt with the company, seller, customer and items, then writes it
-        /// to pedido.pdf in the app's external files folder and shares it. Errors go to pub.erro
-        /// and are not shown here.
+        /// to pedido.pdf in the app's external files folder and shares it. Errors go to pub.erro,
+        /// which the list tap shows.
         /// </summary>
         private void GerarPDF(Int64 controle)
         {
@@ -755,6 +762,10 @@ namespace ZenlaLia
             {
                 pub.erro = "GPDF: " + ex.ToString();
                 return;
+            }
+            finally
+            {
+                doc.Close();
             }
         }
 

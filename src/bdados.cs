@@ -3,8 +3,8 @@ using System;
 namespace ZenlaLia
 {
     /// <summary>
-    /// Static data layer for the local SQLite file. Every public method opens a new connection to
-    /// the same file and stores it in con, and reports its outcome through resultado instead of
+    /// Static data layer for the local SQLite file. Every public method closes the connection in con
+    /// and opens a new one to the same file, and reports its outcome through resultado instead of
     /// throwing.
     /// </summary>
     public static class bdados
@@ -88,6 +88,7 @@ namespace ZenlaLia
                 Android.Util.Log.Info("DB", folder);
                 // The second argument, true, makes SQLite-net store DateTime values as ticks, so
                 // every connection here must use the same setting to read cadastro consistently.
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
 
                 con.CreateTable<empresa>(SQLite.CreateFlags.None);
@@ -118,6 +119,7 @@ namespace ZenlaLia
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
 
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
 
                 con.Execute(comando);
@@ -145,6 +147,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
 
                 FL = "SELECT * FROM clientes";
@@ -193,6 +196,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 con.Insert(cli);
                 resultado = "OK";
@@ -216,6 +220,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
                 string FL = "SELECT * FROM clientes WHERE cliapp = " + id.ToString() + ";";
@@ -240,6 +245,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
                 string FL = "SELECT * FROM clientes WHERE ruc = ?;";
@@ -265,6 +271,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 string FL = "UPDATE clientes SET ruc = ?, razaosocial = ?, " +
                                 "nomefantasia = ?, endereco = ?, " +
@@ -295,6 +302,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
                 // The result can be used safely only while a single writer is active, because two
@@ -322,6 +330,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
                 string FL = "DELETE FROM clientes;";
@@ -347,6 +356,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
                 // SQLite stores bool as an integer, and true here is the literal 1. This needs
@@ -373,6 +383,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 con.Insert(item);
                 resultado = "OK";
@@ -393,6 +404,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 con.Insert(configs);
                 resultado = "OK";
@@ -414,6 +426,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
 
                 string FL = "SELECT * FROM cfg;";
@@ -438,6 +451,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
 
                 string FL = "UPDATE cfg SET servlocal = ?, servremoto = ?, " +
@@ -471,6 +485,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 con.Insert(emp);
                 resultado = "OK";
@@ -493,6 +508,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 string FL = "UPDATE empresa SET ruc = ?, razaosocial = ?, " +
                                 "nomefantasia = ?, endereco = ?, " +
@@ -525,6 +541,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
 
                 string FL = "SELECT * FROM empresa;";
@@ -552,6 +569,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -594,6 +612,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 con.Insert(prod);
                 resultado = "OK";
@@ -615,6 +634,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 con.Execute("DELETE FROM produtos;");
                 resultado = "OK";
@@ -639,6 +659,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -663,6 +684,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
                 con.Insert(ven);
@@ -687,6 +709,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -713,6 +736,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -735,6 +759,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -761,6 +786,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -783,6 +809,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -809,6 +836,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -835,6 +863,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -864,6 +893,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -901,6 +931,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -926,6 +957,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 
@@ -950,6 +982,7 @@ namespace ZenlaLia
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
                 Android.Util.Log.Info("DB", folder);
+                con?.Close();
                 con = new SQLite.SQLiteConnection(LocalDB, true);
                 resultado = "OK";
 

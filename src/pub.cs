@@ -124,11 +124,12 @@ namespace ZenlaLia
                 {
                     servidor = configura.servlocal.Trim();
                 }
-                var httpClient = new HttpClient();
+                if (servidor == "") { servidor = "apiserver.example"; }
+                using var httpClient = new HttpClient();
                 httpClient.Timeout = TimeSpan.FromSeconds(240);
                 var content = new StringContent(envio, Encoding.UTF8, "application/json");
-                ret = "http://apiserver.example:8888/apis/geral.php";
-                var response = httpClient.PostAsync(ret, content).Result;
+                ret = "http://" + servidor + ":8888/apis/geral.php";
+                using var response = httpClient.PostAsync(ret, content).Result;
                 ret = response.Content.ReadAsStringAsync().Result;
                 gravarelog("APIGeral", ret, "");
                 return ret;
@@ -154,11 +155,12 @@ namespace ZenlaLia
                 {
                     servidor = configura.servlocal.Trim();
                 }
-                var httpClient = new HttpClient();
+                if (servidor == "") { servidor = "apiserver.example"; }
+                using var httpClient = new HttpClient();
                 httpClient.Timeout = new TimeSpan(0, 0, 240);
                 var content = new StringContent(envio, Encoding.UTF8, "application/json");
-                sret = "http://apiserver.example:63313/api/geral";
-                var response = httpClient.PostAsync(sret, content).Result;
+                sret = "http://" + servidor + ":63313/api/geral";
+                using var response = httpClient.PostAsync(sret, content).Result;
                 sret = response.Content.ReadAsStringAsync().Result;
                 dados = new retorno();
                 dados = JsonConvert.DeserializeObject<retorno>(sret);
@@ -180,7 +182,7 @@ namespace ZenlaLia
             {
                 env = "{ \"tipo\" : \"LERDADOS\", \"comando\" : \"" + TextoTo64(query) + "\", \"nomebd\" : \"empresa_db\" }";
                 var t = Task.Run(async () => { result = await AcessarApi(env, 0); });
-                t.Wait(TimeSpan.FromMilliseconds(240000));
+                if (!t.Wait(TimeSpan.FromMilliseconds(240000))) { result = false; }
                 if (result == false) { erro = "Erro api..."; gravarelog("APILer", "Erro api...", ""); return null; }
                 if (dados.erro.Trim() != "")
                 {
@@ -214,7 +216,7 @@ namespace ZenlaLia
             {
                 env = "{ \"tipo\" : \"EXECUTAR\", \"comando\" : \"" + TextoTo64(query) + "\", \"nomebd\" : \"empresa_db\" }";
                 var t = Task.Run(async () => { result = await AcessarApi(env, 0); });
-                t.Wait(TimeSpan.FromMilliseconds(240000));
+                if (!t.Wait(TimeSpan.FromMilliseconds(240000))) { result = false; }
                 if (result == false) { erro = "APIExec.."; gravarelog("APIExec", "Erro api..", "Erro api..."); return false; }
                 if (dados.erro.Trim() != "")
                 {

@@ -42,8 +42,7 @@ namespace ZenlaLia
             view.FindViewById<TextView>(Resource.Id.id).Text = "Item: " + item.itemno.ToString("00");
 
             view.FindViewById<TextView>(Resource.Id.data).Text = "Producto: " + item.produto.ToString("000");
-            // Throws if descricao is null, as it is for a new vendasitens.
-            view.FindViewById<TextView>(Resource.Id.cliente).Text = item.descricao.Trim();
+            view.FindViewById<TextView>(Resource.Id.cliente).Text = item.descricao?.Trim();
 
             // Quantity keeps one decimal, prices are rounded: 2.5, 100 and 250 show as "Cant.: 2.5
             // X Unt.: 100 = 250".

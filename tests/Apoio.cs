@@ -90,6 +90,10 @@ namespace ZenlaLia.Tests
             foreach (string tabela in new[] { "empresa", "clientes", "produtos", "vendas", "vendasitens" }) { Servidor("DELETE FROM " + tabela + ";"); }
         }
 
+        /// <summary>How many of this process's open files are the app's database.</summary>
+        public static int BancosAbertos() =>
+            Directory.GetFileSystemEntries("/proc/self/fd").Count(fd => new FileInfo(fd).LinkTarget?.EndsWith("januspar.db") == true);
+
         /// <summary>The texts drawn on each page of a PDF that the app wrote.</summary>
         public static string[][] PaginasPdf(string arquivo)
         {

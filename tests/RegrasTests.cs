@@ -125,11 +125,18 @@ namespace ZenlaLia.Tests
         public void ErroDoBancoApareceEmToast()
         {
             Apoio.Preparar();
+            Apoio.Cliente(1, "1111111-1", "Almacen Don Juan");
             Aparelho.Iniciar();
+            Aparelho.Digitar("erazao", "almacen");
+            Aparelho.Clicar("bloccliente");
             bdados.ExecutarCMD("DROP TABLE clientes;");
+            Aparelho.Clicar("buttonFiltrar");
+            Aparelho.Linha(0);
+            Assert.Empty(Aparelho.Falhas);
+
             Aparelho.Clicar("topcoes");
             Aparelho.Menu("menconsultarclientes");
-            Assert.Equal(new[] { "LC: no such table: clientes", "LC: no such table: clientes" }, Aparelho.Toasts);
+            Assert.Equal(Enumerable.Repeat("LC: no such table: clientes", 4), Aparelho.Toasts);
         }
 
         [Fact]

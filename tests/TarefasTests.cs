@@ -27,10 +27,13 @@ namespace ZenlaLia.Tests
 
             Aparelho.Iniciar();
             Assert.StartsWith("== aempresa ==", Aparelho.Tela());
-            Aparelho.Digitar("txtAEMruc", "80012345-6");
+            Assert.Equal("", Aparelho.Texto("txtAEMeruc"));
+            Aparelho.Digitar("txtAEMeruc", "80012345-6");
             Aparelho.Clicar("btnAEMok");
             Aparelho.Clicar("btnAConfigConeexao");
             Assert.Equal("Razón: Comercial Sur SA", Aparelho.Texto("txtAEMrazao"));
+            Assert.Equal("RUC: 80012345-6", Aparelho.Texto("txtAEMruc"));
+            Assert.Equal("80012345-6", Aparelho.Texto("txtAEMeruc"));
             Assert.Equal(11, bdados.LerEmpresa().iva);
             Aparelho.Voltar();
             Assert.True(Aparelho.Encerrado);
@@ -38,6 +41,8 @@ namespace ZenlaLia.Tests
             Aparelho.Iniciar();
             Assert.Equal("001", Aparelho.Texto("epedido"));
             Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy"), Aparelho.Texto("edata"));
+            for (int i = 0; i < 5; i++) { bdados.LerCfg(); bdados.LerEmpresa(); }
+            Assert.Equal(1, Apoio.BancosAbertos());
             Assert.Empty(Aparelho.Falhas);
         }
 
@@ -58,6 +63,13 @@ namespace ZenlaLia.Tests
             Assert.Equal("7", Aparelho.Texto("txtACFGcodvend"));
             Assert.Equal("Carlos", Aparelho.Texto("txtACFGnomevend"));
             Assert.Equal(7, bdados.LerCfg().vendedor);
+
+            Aparelho.Digitar("txtACFGServLocal", "127.0.0.2");
+            Aparelho.Clicar("btnACFGgravar");
+            AbrirMenu("topcoes", "menadmsenha");
+            Aparelho.Clicar("btnAEMok");
+            Aparelho.Clicar("btnAConfigConeexao");
+            Assert.Equal("ID(E): Erro api...", Aparelho.Toasts.Last());
             Assert.Empty(Aparelho.Falhas);
         }
 
@@ -109,6 +121,11 @@ namespace ZenlaLia.Tests
             Aparelho.Digitar("txtACLEfones", "0981 333");
             Aparelho.Clicar("btnACLEgravar");
             Assert.Equal("0981 333", bdados.LocalizarCliente(3).telefones);
+
+            pub.configura.servlocal = "127.0.0.2";
+            AbrirMenu("textoOpcoes", "nav_importar");
+            Assert.Contains("ERRO LENDO CLIENTES: Erro api...", Aparelho.Tela());
+            Assert.Equal(3, bdados.ListarClientes("").Count);
             Assert.Empty(Aparelho.Falhas);
         }
 
@@ -134,6 +151,14 @@ namespace ZenlaLia.Tests
             Assert.Equal("Venta: 7000", Aparelho.Texto("tPreco"));
             Aparelho.Clicar("buttonFiltrar");
             Assert.Contains("listaClientes", Aparelho.Tela());
+
+            pub.configura.servlocal = "127.0.0.2";
+            AbrirMenu("textoOpcoes", "nav_importar_produtos");
+            Assert.Contains("ERRO LENDO PRODUTOS: Erro api...", Aparelho.Tela());
+            Assert.Equal(2, bdados.ListarProdutos("").Count);
+            Aparelho.Voltar();
+            AbrirMenu("textoOpcoes", "nav_retornar");
+            Assert.Equal(0, pub.produto);
             Assert.Empty(Aparelho.Falhas);
         }
 
@@ -144,7 +169,12 @@ namespace ZenlaLia.Tests
             Apoio.Cliente(1, "1111111-1", "Almacen Don Juan");
             Apoio.Produto(10, "Yerba Mate 500g", "YM500", 15000);
             Apoio.Produto(11, "Azucar 1kg", "AZ1", 7000);
+            bdados.IncluirCliente(new clientes { cliente = 2, cliapp = 2, ruc = "2222222-2", razaosocial = "Kiosco Sur", nomefantasia = "Kiosco" });
             Aparelho.Iniciar();
+            Aparelho.Digitar("erazao", "kiosco");
+            Aparelho.Clicar("bloccliente");
+            Aparelho.Linha(0);
+            Assert.Equal("2222222-2", Aparelho.Texto("eruc"));
             Aparelho.Digitar("erazao", "almacen");
             Aparelho.Clicar("bloccliente");
             Aparelho.Linha(0);
@@ -156,6 +186,7 @@ namespace ZenlaLia.Tests
             Assert.Equal("Yerba Mate 500g", Aparelho.Texto("txtLPdescricao"));
             Aparelho.Digitar("txtLPqtde", "2");
             Aparelho.Clicar("btnLPlancar");
+            Assert.Contains("Yerba Mate 500g", Aparelho.Tela());
             Aparelho.Clicar("blancar");
             Aparelho.Clicar("btnLPbuscar");
             Aparelho.Linha(0);
@@ -190,6 +221,9 @@ namespace ZenlaLia.Tests
             Aparelho.Clicar("btbuscarven");
             Assert.DoesNotContain("Id: 00001", Aparelho.Tela());
             Assert.Contains("Id: 00002", Aparelho.Tela());
+            Aparelho.Digitar("edfiltrar", "9");
+            Aparelho.Clicar("btbuscarven");
+            Assert.DoesNotContain("[0]", Aparelho.Tela());
 
             Aparelho.Digitar("edfiltrar", "almacen");
             Aparelho.Clicar("btbuscarven");
@@ -221,7 +255,10 @@ namespace ZenlaLia.Tests
             Apoio.Servidor("INSERT INTO clientes (Cliente, RUC, RazaoSocial) VALUES (40, '4444444-4', 'Ferreteria');");
             Apoio.Servidor("INSERT INTO vendas (Controle, Cliente, Data) VALUES (7, 40, '2024-03-05');");
             Apoio.Cliente(3, "3333333-3", "Carniceria Central", novo: true);
+            Apoio.Cliente(40, "4444444-4", "Ferreteria");
             Apoio.Venda(1, 3, 10, 11);
+            Apoio.Venda(2, 9, 10);
+            bdados.ExecutarCMD("UPDATE vendas SET ruc = '4444444-4' WHERE controle = 2;");
             Aparelho.Iniciar();
             AbrirMenu("topcoes", "menconsultarsaidas");
             AbrirMenu("tvopcoes", "mmenu_venda_envpedidos");
@@ -232,6 +269,7 @@ namespace ZenlaLia.Tests
             Assert.Equal(21000m, venda.Rows[0]["ValorTotal"]);
             Assert.Equal(2, Apoio.LerServidor("SELECT * FROM vendasitens WHERE Controle = 8;").Rows.Count);
             Assert.Equal("3333333-3", Apoio.LerServidor("SELECT * FROM clientes WHERE Cliente = 41;").Rows[0]["RUC"]);
+            Assert.Equal("40", Apoio.LerServidor("SELECT * FROM vendas WHERE Controle = 9;").Rows[0]["Cliente"].ToString());
             Assert.Empty(bdados.ListarVendasNaoEnvidadas());
             Assert.False(bdados.LocalizarCliente(41).novo);
             Assert.Empty(Aparelho.Falhas);
@@ -256,6 +294,12 @@ namespace ZenlaLia.Tests
             Assert.Contains("Almacen Don Juan", texto);
             Assert.Contains("27.000", texto);
             Assert.Contains("TOTAL GENERAL: 37.000", texto);
+
+            Apoio.Venda(2, 9, 10);
+            Aparelho.Clicar("btbuscarven");
+            Aparelho.Linha(1);
+            Assert.Equal("imph.G: Cliente não localizado...", Aparelho.Toasts.Last());
+            Assert.Single(Aparelho.Compartilhados);
             Assert.Empty(Aparelho.Falhas);
         }
 

@@ -47,6 +47,7 @@ namespace Android.Graphics.Pdf
 
         public Page StartPage(PageInfo pageInfo) => new Page(pageInfo);
         public void FinishPage(Page page) => paginas.Add(page);
+        public void Close() => paginas.Clear();
 
         public void WriteTo(Stream output)
         {
