@@ -119,12 +119,12 @@ namespace ZenlaLia
             string ret = "";
             try
             {
-                servidor = configura.servremoto.Trim();
+                servidor = configura.servremoto?.Trim();
                 if (local == true)
                 {
-                    servidor = configura.servlocal.Trim();
+                    servidor = configura.servlocal?.Trim();
                 }
-                if (servidor == "") { servidor = "apiserver.example"; }
+                if (string.IsNullOrEmpty(servidor)) { servidor = "apiserver.example"; }
                 using var httpClient = new HttpClient();
                 httpClient.Timeout = TimeSpan.FromSeconds(240);
                 var content = new StringContent(envio, Encoding.UTF8, "application/json");
@@ -150,12 +150,12 @@ namespace ZenlaLia
             string sret = "";
             try
             {
-                servidor = configura.servremoto.Trim();
+                servidor = configura.servremoto?.Trim();
                 if (local == true)
                 {
-                    servidor = configura.servlocal.Trim();
+                    servidor = configura.servlocal?.Trim();
                 }
-                if (servidor == "") { servidor = "apiserver.example"; }
+                if (string.IsNullOrEmpty(servidor)) { servidor = "apiserver.example"; }
                 using var httpClient = new HttpClient();
                 httpClient.Timeout = new TimeSpan(0, 0, 240);
                 var content = new StringContent(envio, Encoding.UTF8, "application/json");

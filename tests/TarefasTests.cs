@@ -26,6 +26,11 @@ namespace ZenlaLia.Tests
                            "VALUES ('80012345-6', 'Comercial Sur SA', 'Comercial Sur', 1209, 'Av. España 100', '100', '', 'Centro', 'Asunción', 'Central', '021 555', 'sur@example.com', '', 11);");
 
             Aparelho.Iniciar();
+            Aparelho.Clicar("btnAConfigConeexao");
+            Assert.Equal("Razón: Comercial Sur SA", Aparelho.Texto("txtAEMrazao"));
+            Apoio.Zerar();
+
+            Aparelho.Iniciar();
             Assert.StartsWith("== aempresa ==", Aparelho.Tela());
             Assert.Equal("", Aparelho.Texto("txtAEMeruc"));
             Aparelho.Digitar("txtAEMeruc", "80012345-6");
