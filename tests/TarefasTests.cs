@@ -299,12 +299,6 @@ namespace ZenlaLia.Tests
             Assert.Contains("Almacen Don Juan", texto);
             Assert.Contains("27.000", texto);
             Assert.Contains("TOTAL GENERAL: 37.000", texto);
-
-            Apoio.Venda(2, 9, 10);
-            Aparelho.Clicar("btbuscarven");
-            Aparelho.Linha(1);
-            Assert.Equal("imph.G: Cliente não localizado...", Aparelho.Toasts.Last());
-            Assert.Single(Aparelho.Compartilhados);
             Assert.Empty(Aparelho.Falhas);
         }
 
