@@ -43,9 +43,7 @@ namespace ZenlaLia {
 		Intent atividade;
 		EditText eresponsavel;
 		clientes cli;
-		produtos prod;
 		vendas vend;
-		vendasitens vitem;
 		string uid = "";
 		ListView lista;
 		Button blancar;
@@ -305,7 +303,6 @@ namespace ZenlaLia {
 		}
 		private void MontarListaProdutos()
 		{
-			int ind = 0;
 			try
 			{
 				lista = FindViewById<ListView>(Resource.Id.lvprod);
@@ -372,7 +369,6 @@ namespace ZenlaLia {
 				}
 				pub.listaitens.Clear();
 				cli = null;
-				prod = null;
 				eruc.Text = "";
 				erazao.Text = "";
 				enome.Text = "";

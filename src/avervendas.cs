@@ -39,7 +39,6 @@ namespace ZenlaLia
         static vendas vd;
         static List<vendasitens> ites;
         static clientes cli;
-        static produtos pro;
         static empresa emp;
 
         protected override void OnCreate(Bundle savedInstanceState)
@@ -255,7 +254,6 @@ namespace ZenlaLia
         /// </summary>
         private void EnviarVendas()
         {
-            exportarvendas exp = new exportarvendas();
             List<vendasitens> l_venit = new List<vendasitens>();
             clientes l_cli;
             List<vendas> l_vencs;
@@ -564,20 +562,15 @@ namespace ZenlaLia
         /// </summary>
         private void GerarPDF(Int64 controle)
         {
-            double vlr = 0;
-            double totv = 0;
             int i, ini = 0;
             int pag = 0;
-            bool nov;
 
             int dd = 10;
             int cc = 10;
-            int vv = 0;
             PdfDocument doc = new PdfDocument();
             PdfDocument.PageInfo pgInfoLivre;
             PdfDocument.Page page = null;
             String mm;
-            int rr = 0;
 
             // Ler a empresa ...
             try
@@ -617,12 +610,10 @@ namespace ZenlaLia
                 // the next item into the following page.
                 while (true)
                 {
-                    rr = -1;
                     // Nova pagina do PDF ...
                     pgInfoLivre = new PdfDocument.PageInfo.Builder(859, 1169, pag).Create();
                     page = doc.StartPage(pgInfoLivre);
 
-                    nov = false;
                     page.Canvas.Density = 72;
                     // 859 x 1169
 

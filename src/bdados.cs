@@ -16,9 +16,7 @@ namespace ZenlaLia
         /// reset it on success, so a stale message can remain.
         /// </summary>
         public static string resultado = "";
-        private static string qry = "";
         public static SQLite.SQLiteConnection con = null;
-        private static SQLite.SQLiteCommand cmd = null;
         private static string LocalDB = "";
         /// <summary>
         /// Zips the database file and hands the zip to pub.Compartilhar. Returns "Backup realizado"
@@ -654,7 +652,6 @@ namespace ZenlaLia
         public static produtos LocalizarProduto(long id)
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -704,7 +701,6 @@ namespace ZenlaLia
         public static vendas LocalizarVendas(long id)
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -731,7 +727,6 @@ namespace ZenlaLia
         public static System.Collections.Generic.List<vendas> LocalizarVendasCliente(long cli)
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -754,7 +749,6 @@ namespace ZenlaLia
         public static System.Collections.Generic.List<vendas> ListarVendas()
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -781,7 +775,6 @@ namespace ZenlaLia
         public static System.Collections.Generic.List<vendas> ListarVendasNaoEnvidadas()
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -804,7 +797,6 @@ namespace ZenlaLia
         public static System.Collections.Generic.List<vendas> ListarVendasJaEnvidadas()
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -831,7 +823,6 @@ namespace ZenlaLia
         public static bool ExcluirVenda(long id)
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");
@@ -952,7 +943,6 @@ namespace ZenlaLia
         public static System.Collections.Generic.List<vendasitens> ListarVendasItens(long venda)
         {
             string FSQL = "";
-            string FN = "";
             try
             {
                 LocalDB = System.IO.Path.Combine(folder, "januspar.db");

@@ -267,7 +267,6 @@ namespace ZenlaLia
         public static DataTable MontarTabela(string xsd, string xml)
         {
             DataTable ret = null;
-            string arquivo = "";
             try
             {
                 ret = new DataTable();
