@@ -287,8 +287,6 @@ namespace ZenlaLia {
 			double iva = 0;
 			try
 			{
-				total = 0;
-				ind = 0;
 				for (ind = 0; ind < pub.listaitens.Count; ind++) { total = total + pub.listaitens[ind].vlrtotal; }
 				ttotalpedido.Text = total.ToString("0");
 				iva = pub.temp.iva;

@@ -81,33 +81,33 @@ namespace ZenlaLia {
 
                 if (config.servlocal != null)
                 {
-                    eservlocal.Text = config.servlocal.ToString().Trim();
+                    eservlocal.Text = config.servlocal.Trim();
                 }
                 if (config.cnpj != null)
                 {
-                    eservremoto.Text = config.cnpj.ToString().Trim();
+                    eservremoto.Text = config.cnpj.Trim();
                 }
                 if (config.porta != null)
                 {
-                    eporta.Text = config.porta.ToString().Trim();
+                    eporta.Text = config.porta.Trim();
                 }
                 if (config.usuario != null)
                 {
-                    eusuario.Text = config.usuario.ToString().Trim();
+                    eusuario.Text = config.usuario.Trim();
                 }
                 if (config.senha != null)
                 {
-                    esenha.Text = config.senha.ToString().Trim();
+                    esenha.Text = config.senha.Trim();
                 }
                 if (config.bancodados != null)
                 {
-                    ebancodados.Text = config.bancodados.ToString().Trim();
+                    ebancodados.Text = config.bancodados.Trim();
                 }
                 evendedor.Text = config.vendedor.ToString();
 
                 if (config.nomevend != null)
                 {
-                    enomevend.Text = config.nomevend.ToString().Trim();
+                    enomevend.Text = config.nomevend.Trim();
                 }
             }
             else

@@ -108,7 +108,7 @@ namespace ZenlaLia
                 {
                     MontarVendas("G");
                     return;
-                };
+                }
 
                 // A numeric filter is taken as a sale number. Any other text goes to the customer
                 // picker as a search string, and the result comes back with request code 11.
@@ -351,7 +351,7 @@ namespace ZenlaLia
                             // cria um onvo registro de cliente ...
                             l_cli = new clientes();
                             l_cli.cliente = bdados.ProximoCliente();
-                            l_cli.cliapp = l_cli.cliapp;
+                            l_cli.cliapp = l_cli.cliente;
                             l_cli.nomefantasia = "SEM DADOS";
                             l_cli.razaosocial = "SEM DADOS";
                             l_cli.ruc = l_vencs[i].ruc;
@@ -722,15 +722,15 @@ namespace ZenlaLia
                 }
 
 
-                Stream stremr = new System.IO.MemoryStream();
-                FileOutputStream stre = new FileOutputStream(arq.AbsoluteFile.ToString(), false);
+                MemoryStream stream = new MemoryStream();
+                FileOutputStream fileOutputStream = new FileOutputStream(arq.AbsoluteFile.ToString(), false);
 
                 // The document is written to memory first and then copied to the file in one
                 // write.
-                doc.WriteTo(stremr);
-                stre.Write(((MemoryStream)stremr).ToArray(), 0, (int)stremr.Length);
+                doc.WriteTo(stream);
+                fileOutputStream.Write(stream.ToArray(), 0, (int)stream.Length);
 
-                stre.Close();
+                fileOutputStream.Close();
 
                 ini = 0;
                 // After a first 2 s wait, the file is checked up to 45 more times, 1 s apart. It

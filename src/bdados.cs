@@ -29,8 +29,8 @@ namespace ZenlaLia
             LocalDB = System.IO.Path.Combine(folder, "januspar.db");
 
             // The format string "yyyMMdd" gives a four-digit year for current dates, so the name
-            // reads like janusparbck20240131. This .db name is overwritten before it is used.
-            string nomef = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal), "janusparbck" + System.DateTime.Now.ToString("yyyMMdd") + ".db");
+            // reads like janusparbck20240131.
+            string nomef;
 
             try
             {
@@ -901,7 +901,6 @@ namespace ZenlaLia
                         xProx++;
                     }
                 }
-                ;
                 VND = null;
                 GC.Collect();
                 return xProx;

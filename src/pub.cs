@@ -63,7 +63,7 @@ namespace ZenlaLia
         {
             try
             {
-                double a = double.Parse(text);
+                double.Parse(text);
                 return true;
             }
             catch (System.Exception)
@@ -162,7 +162,6 @@ namespace ZenlaLia
                 sret = "http://" + servidor + ":63313/api/geral";
                 using var response = httpClient.PostAsync(sret, content).Result;
                 sret = response.Content.ReadAsStringAsync().Result;
-                dados = new retorno();
                 dados = JsonConvert.DeserializeObject<retorno>(sret);
                 gravarelog("API", dados.erro, "");
                 return true;
@@ -283,8 +282,7 @@ namespace ZenlaLia
                 erro = ex.Message;
                 gravarelog("MontarTabela", ex.Message, ex.ToString());
             }
-            ret = null;
-            return ret;
+            return null;
         }
 
 
@@ -311,15 +309,11 @@ namespace ZenlaLia
 
         public static string TextoFrom64(string texto)
         {
-
-            var strm = new MemoryStream();
-            var srdr = new StreamReader(strm);
             try
             {
-              
                 var abytes = System.Convert.FromBase64String(texto);
-                strm = new MemoryStream(abytes);
-                srdr = new StreamReader(strm);
+                var strm = new MemoryStream(abytes);
+                var srdr = new StreamReader(strm);
                 var stemp = srdr.ReadToEnd();
                 return stemp;
             }

@@ -50,7 +50,7 @@ namespace ZenlaLia
             view.FindViewById<TextView>(Resource.Id.cliente).Text = "";
             if (cli !=null)
             {
-                view.FindViewById<TextView>(Resource.Id.cliente).Text = cli.nomefantasia.Trim(); ;
+                view.FindViewById<TextView>(Resource.Id.cliente).Text = cli.nomefantasia.Trim();
             } else
             {
                 // Unknown customer falls back to the tax id stored on the sale itself.
