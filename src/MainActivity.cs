@@ -56,8 +56,8 @@ namespace ZenlaLia {
 			pub.PegaMAC();
 			ChecarAcesso();
 			pub.modovenda = "N";
-			pub.temp = bdados.LerEmpresa();
-			if (pub.temp == null)
+			pub.empresa = bdados.LerEmpresa();
+			if (pub.empresa == null)
 			{
 				atividade = new Intent(this, typeof(aempresa));
 				StartActivityForResult(atividade, 99);
@@ -289,7 +289,7 @@ namespace ZenlaLia {
 			{
 				for (ind = 0; ind < pub.listaitens.Count; ind++) { total = total + pub.listaitens[ind].vlrtotal; }
 				ttotalpedido.Text = total.ToString("0");
-				iva = pub.temp.iva;
+				iva = pub.empresa.iva;
 				iva = total / iva;
 				iva = double.Parse(iva.ToString("0"));
 				tiva.Text = iva.ToString("0");

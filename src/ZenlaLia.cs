@@ -476,7 +476,7 @@ namespace ZenlaLia {
 
                 bdados.GravarCfg(pub.configura);
 
-                pub.temp = emp;
+                pub.empresa = emp;
             }
 
             catch (System.Exception ex)
@@ -704,7 +704,7 @@ namespace ZenlaLia
 
         static byte[] data;
 
-        public static bool IncluirtTrocas(string tipo, string json)
+        public static bool IncluirTrocas(string tipo, string json)
         {
             string drv = "";
             try

@@ -37,7 +37,7 @@ namespace ZenlaLia
         /// drawn. They are static, so every instance of this screen shares them.
         /// </summary>
         static vendas vd;
-        static List<vendasitens> ites;
+        static List<vendasitens> itens;
         static clientes cli;
         static empresa emp;
 
@@ -51,11 +51,11 @@ namespace ZenlaLia
             // resource.
             topcoes.Click += delegate
             {
-                PopupMenu pmcores = new PopupMenu(this, topcoes);
-                pmcores.Inflate(Resource.Menu.menuavervendas);
-                pmcores.MenuItemClick += delegate (object ss, PopupMenu.MenuItemClickEventArgs ab)
+                PopupMenu menu = new PopupMenu(this, topcoes);
+                menu.Inflate(Resource.Menu.menuavervendas);
+                menu.MenuItemClick += delegate (object s1, PopupMenu.MenuItemClickEventArgs e1)
                 {
-                    if (ab.Item.ItemId == Resource.Id.mmenu_venda_dados)
+                    if (e1.Item.ItemId == Resource.Id.mmenu_venda_dados)
                     {
 
                         // Setting pub.venda to 0 before closing leaves the caller with no sale
@@ -63,7 +63,7 @@ namespace ZenlaLia
                         pub.venda = 0;
                         Finish();
                     }
-                    if (ab.Item.ItemId == Resource.Id.mmenu_venda_cupom)
+                    if (e1.Item.ItemId == Resource.Id.mmenu_venda_cupom)
                     {
                         // "CP", "BV" and "RC" are not acted on here. They only decide what the
                         // next list tap does: share a receipt, delete the sale, or flag it to be
@@ -71,23 +71,23 @@ namespace ZenlaLia
                         this.tratamento = "CP";
                     }
                     // Enviar as vendas atuais para o servidor
-                    if (ab.Item.ItemId == Resource.Id.mmenu_venda_envpedidos)
+                    if (e1.Item.ItemId == Resource.Id.mmenu_venda_envpedidos)
                     {
                         EnviarVendas();
                     }
                     // Apagar uma venda inteira
-                    if (ab.Item.ItemId == Resource.Id.mmenu_venda_deleteped)
+                    if (e1.Item.ItemId == Resource.Id.mmenu_venda_deleteped)
                     {
                         this.tratamento = "BV";
                     }
 
                     // Marcar a venda para ser enviada de novo ...
-                    if (ab.Item.ItemId == Resource.Id.mmenu_venda_recrem)
+                    if (e1.Item.ItemId == Resource.Id.mmenu_venda_recrem)
                     {
                         this.tratamento = "RC";
                     }
                     // Backup do banco de dados
-                    if (ab.Item.ItemId == Resource.Id.mmenu_venda_backup)
+                    if (e1.Item.ItemId == Resource.Id.mmenu_venda_backup)
                     {
                         // The UI thread blocks until the backup finishes, so the menu gives no
                         // response while the backup runs.
@@ -96,7 +96,7 @@ namespace ZenlaLia
 
 
                 };
-                pmcores.Show();
+                menu.Show();
             };
 
             efiltro = FindViewById<EditText>(Resource.Id.edfiltrar);
@@ -304,7 +304,7 @@ namespace ZenlaLia
                 dados.Dispose();
 
                 // With nothing to send, the method returns without showing a message.
-                l_vencs = bdados.ListarVendasNaoEnvidadas();
+                l_vencs = bdados.ListarVendasNaoEnviadas();
                 if (l_vencs == null)
                 {
                     return;
@@ -565,12 +565,12 @@ namespace ZenlaLia
             int i, ini = 0;
             int pag = 0;
 
-            int dd = 10;
-            int cc = 10;
+            int x = 10;
+            int y = 10;
             PdfDocument doc = new PdfDocument();
             PdfDocument.PageInfo pgInfoLivre;
             PdfDocument.Page page = null;
-            String mm;
+            String texto;
 
             // Ler a empresa ...
             try
@@ -589,9 +589,9 @@ namespace ZenlaLia
                     return;
                 }
                 // pega os itens da venda ...
-                ites = bdados.ListarVendasItens(controle);
+                itens = bdados.ListarVendasItens(controle);
                 // A null item list throws, and the catch records it in pub.erro.
-                if (ites.Count < 1)
+                if (itens.Count < 1)
                 {
                     pub.erro = "imph.G: Venda sem itens...";
                     return;
@@ -617,82 +617,82 @@ namespace ZenlaLia
                     page.Canvas.Density = 72;
                     // 859 x 1169
 
-                    dd = 50; cc = 20;
-                    impa.CentroCv(page.Canvas, emp.nomefantasia.Trim(), dd, cc, 750, impa.N12);
-                    cc += 12;
-                    impa.CentroCv(page.Canvas, "RUC: " + emp.ruc.Trim(), dd, cc, 750, impa.N12);
-                    cc += 12;
-                    impa.CentroCv(page.Canvas, "Direccion: " + emp.endereco.Trim(), dd, cc, 750, impa.N10);
-                    cc += 10;
-                    impa.CentroCv(page.Canvas, "Telefono: " + emp.telefones.Trim(), dd, cc, 750, impa.N10);
-                    cc += 2;
-                    page.Canvas.DrawLine(dd, cc, dd + 750, cc, impa.N8);
-                    cc += 10;
-                    mm = "Vendedor: " + pub.configura.vendedor.ToString("0") + "-" + pub.configura.nomevend.Trim();
-                    impa.CentroCv(page.Canvas, mm, dd, cc, 750, impa.N12);
-                    cc += 12;
-                    mm = "No. Pedido:" + controle.ToString("000") + " / Data: " + vd.data.Trim();
-                    impa.CentroCv(page.Canvas, mm, dd, cc, 750, impa.N12);
-                    cc += 2;
-                    page.Canvas.DrawLine(dd, cc, dd + 750, cc, impa.N8);
-                    cc += 12;
-                    mm = "Datos del Cliente";
-                    impa.CentroCv(page.Canvas, mm, dd, cc, 750, impa.N12);
-                    cc += 12;
-                    impa.EsquerdaCv(page.Canvas, "Razon:", dd, cc, 80, impa.N10);
-                    impa.EsquerdaCv(page.Canvas, "RUC:", dd + 510, cc, 80, impa.N10);
+                    x = 50; y = 20;
+                    impa.CentroCv(page.Canvas, emp.nomefantasia.Trim(), x, y, 750, impa.N12);
+                    y += 12;
+                    impa.CentroCv(page.Canvas, "RUC: " + emp.ruc.Trim(), x, y, 750, impa.N12);
+                    y += 12;
+                    impa.CentroCv(page.Canvas, "Direccion: " + emp.endereco.Trim(), x, y, 750, impa.N10);
+                    y += 10;
+                    impa.CentroCv(page.Canvas, "Telefono: " + emp.telefones.Trim(), x, y, 750, impa.N10);
+                    y += 2;
+                    page.Canvas.DrawLine(x, y, x + 750, y, impa.N8);
+                    y += 10;
+                    texto = "Vendedor: " + pub.configura.vendedor.ToString("0") + "-" + pub.configura.nomevend.Trim();
+                    impa.CentroCv(page.Canvas, texto, x, y, 750, impa.N12);
+                    y += 12;
+                    texto = "No. Pedido:" + controle.ToString("000") + " / Data: " + vd.data.Trim();
+                    impa.CentroCv(page.Canvas, texto, x, y, 750, impa.N12);
+                    y += 2;
+                    page.Canvas.DrawLine(x, y, x + 750, y, impa.N8);
+                    y += 12;
+                    texto = "Datos del Cliente";
+                    impa.CentroCv(page.Canvas, texto, x, y, 750, impa.N12);
+                    y += 12;
+                    impa.EsquerdaCv(page.Canvas, "Razon:", x, y, 80, impa.N10);
+                    impa.EsquerdaCv(page.Canvas, "RUC:", x + 510, y, 80, impa.N10);
                     // A failure drawing the legal name is ignored, so the rest of the receipt is
                     // still drawn.
                     try
                     {
-                        impa.EsquerdaCv(page.Canvas, cli.razaosocial.Trim(), dd + 81, cc, 419, impa.R10);
+                        impa.EsquerdaCv(page.Canvas, cli.razaosocial.Trim(), x + 81, y, 419, impa.R10);
                     }
                     catch (Exception)
                     {
                     }
 
-                    impa.EsquerdaCv(page.Canvas, cli.ruc.Trim(), dd + 591, cc, 159, impa.R10);
-                    cc += 10;
-                    impa.EsquerdaCv(page.Canvas, "Nombre:", dd, cc, 80, impa.N10);
-                    impa.EsquerdaCv(page.Canvas, "Telefono:", dd + 510, cc, 80, impa.N10);
-                    impa.EsquerdaCv(page.Canvas, cli.nomefantasia.Trim(), dd + 81, cc, 419, impa.R10);
-                    impa.EsquerdaCv(page.Canvas, cli.telefones.Trim(), dd + 591, cc, 159, impa.R10);
+                    impa.EsquerdaCv(page.Canvas, cli.ruc.Trim(), x + 591, y, 159, impa.R10);
+                    y += 10;
+                    impa.EsquerdaCv(page.Canvas, "Nombre:", x, y, 80, impa.N10);
+                    impa.EsquerdaCv(page.Canvas, "Telefono:", x + 510, y, 80, impa.N10);
+                    impa.EsquerdaCv(page.Canvas, cli.nomefantasia.Trim(), x + 81, y, 419, impa.R10);
+                    impa.EsquerdaCv(page.Canvas, cli.telefones.Trim(), x + 591, y, 159, impa.R10);
 
-                    cc += 10;
-                    impa.EsquerdaCv(page.Canvas, "Direccion:", dd, cc, 80, impa.N10);
-                    impa.EsquerdaCv(page.Canvas, cli.endereco.Trim(), dd + 81, cc, 669, impa.R10);
-                    cc += 2;
-                    page.Canvas.DrawLine(dd, cc, dd + 750, cc, impa.N8);
-                    cc += 10;
+                    y += 10;
+                    impa.EsquerdaCv(page.Canvas, "Direccion:", x, y, 80, impa.N10);
+                    impa.EsquerdaCv(page.Canvas, cli.endereco.Trim(), x + 81, y, 669, impa.R10);
+                    y += 2;
+                    page.Canvas.DrawLine(x, y, x + 750, y, impa.N8);
+                    y += 10;
 
-                    impa.CentroCv(page.Canvas, "Cant.", dd, cc, 80, impa.N10);
-                    impa.CentroCv(page.Canvas, "Descripcion", dd + 81, cc, 450, impa.N10);
-                    impa.DireitaCv(page.Canvas, "Unitario", dd + 532, cc, 100, impa.N10);
-                    impa.DireitaCv(page.Canvas, "Total", dd + 633, cc, 100, impa.N10);
-                    cc += 2;
-                    page.Canvas.DrawLine(dd, cc, dd + 750, cc, impa.N8);
-                    cc += 10;
-                    for (i = ini; i < ites.Count; i++)
+                    impa.CentroCv(page.Canvas, "Cant.", x, y, 80, impa.N10);
+                    impa.CentroCv(page.Canvas, "Descripcion", x + 81, y, 450, impa.N10);
+                    impa.DireitaCv(page.Canvas, "Unitario", x + 532, y, 100, impa.N10);
+                    impa.DireitaCv(page.Canvas, "Total", x + 633, y, 100, impa.N10);
+                    y += 2;
+                    page.Canvas.DrawLine(x, y, x + 750, y, impa.N8);
+                    y += 10;
+                    for (i = ini; i < itens.Count; i++)
                     {
-                        impa.CentroCv(page.Canvas, ites[i].qtde.ToString("0"), dd, cc, 80, impa.R10);
-                        impa.EsquerdaCv(page.Canvas, ites[i].descricao.Trim(), dd + 81, cc, 450, impa.R10);
-                        impa.DireitaCv(page.Canvas, ites[i].vlrunitario.ToString("###,###,##0"), dd + 532, cc, 100, impa.R10);
-                        impa.DireitaCv(page.Canvas, ites[i].vlrtotal.ToString("##,###,###,##0"), dd + 633, cc, 100, impa.R10);
-                        cc += 2;
-                        page.Canvas.DrawLine(dd, cc, dd + 750, cc, impa.N8);
-                        cc += 10;
+                        impa.CentroCv(page.Canvas, itens[i].qtde.ToString("0"), x, y, 80, impa.R10);
+                        impa.EsquerdaCv(page.Canvas, itens[i].descricao.Trim(), x + 81, y, 450, impa.R10);
+                        impa.DireitaCv(page.Canvas, itens[i].vlrunitario.ToString("###,###,##0"), x + 532, y, 100, impa.R10);
+                        impa.DireitaCv(page.Canvas, itens[i].vlrtotal.ToString("##,###,###,##0"), x + 633, y, 100, impa.R10);
+                        y += 2;
+                        page.Canvas.DrawLine(x, y, x + 750, y, impa.N8);
+                        y += 10;
 
                         ini = i + 1;
 
                         // ver se o cabecalho ta no ponto de virar ...
-                        if (cc >= 1100)
+                        if (y >= 1100)
                         {
                             break;
                         }
                     }
                     // After the last item, the loop leaves with the page still open, so the total
                     // below goes on the last page.
-                    if (ini >= ites.Count)
+                    if (ini >= itens.Count)
                     {
                         break;
                     }
@@ -703,13 +703,13 @@ namespace ZenlaLia
                 }
 
                 // Total Geral
-                cc += 10;
+                y += 10;
                 // The total printed is the sale's stored valortotal, not the sum of the item rows.
-                mm = "TOTAL GENERAL: " + vd.valortotal.ToString("###,###,###,##0");
-                impa.DireitaCv(page.Canvas, mm, dd, cc, 750, impa.N12);
-                cc += 2;
-                page.Canvas.DrawLine(dd, cc, dd + 750, cc, impa.N8);
-                cc += 12;
+                texto = "TOTAL GENERAL: " + vd.valortotal.ToString("###,###,###,##0");
+                impa.DireitaCv(page.Canvas, texto, x, y, 750, impa.N12);
+                y += 2;
+                page.Canvas.DrawLine(x, y, x + 750, y, impa.N8);
+                y += 12;
 
                 doc.FinishPage(page);
                 var dir = new Java.IO.File(Android.App.Application.Context.GetExternalFilesDir(null).AbsolutePath);

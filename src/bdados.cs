@@ -772,7 +772,7 @@ namespace ZenlaLia
         /// Lists the orders with enviado set to false. The error prefix "LV: " is shared with the
         /// other listing methods.
         /// </summary>
-        public static System.Collections.Generic.List<vendas> ListarVendasNaoEnvidadas()
+        public static System.Collections.Generic.List<vendas> ListarVendasNaoEnviadas()
         {
             string FSQL = "";
             try
@@ -792,9 +792,9 @@ namespace ZenlaLia
                 resultado = "LV: " + ex.Message;
                 return null;
             }
-        } // ListarVendasNaoEnvidadas
+        } // ListarVendasNaoEnviadas
 
-        public static System.Collections.Generic.List<vendas> ListarVendasJaEnvidadas()
+        public static System.Collections.Generic.List<vendas> ListarVendasJaEnviadas()
         {
             string FSQL = "";
             try
@@ -814,7 +814,7 @@ namespace ZenlaLia
                 resultado = "LV: " + ex.Message;
                 return null;
             }
-        } // ListarVendasJaEnvidadas
+        } // ListarVendasJaEnviadas
 
         /// <summary>
         /// Deletes only the header row. The caller must also call LimparVendasItens, or the order's

@@ -38,7 +38,7 @@ namespace ZenlaLia
         public static long venda = 0;
         public static string modovenda = "N";
         public static cfg configura;
-        public static empresa temp;
+        public static empresa empresa;
         public static retorno dados;
         public static bool result;
         public static List<vendasitens> listaitens;
@@ -289,12 +289,12 @@ namespace ZenlaLia
         public static string TextoTo64(string texto)
         {
             var strm = new MemoryStream();
-            var srdr = new StreamWriter(strm);
+            var swtr = new StreamWriter(strm);
 
             try
             {
-                srdr.Write(texto);
-                srdr.Flush();
+                swtr.Write(texto);
+                swtr.Flush();
 
                 var aret = strm.ToArray();
                 var ret = System.Convert.ToBase64String(aret);

@@ -29,7 +29,7 @@ namespace ZenlaLia.Tests
         {
             File.Delete(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "januspar.db"));
             pub.configura = null;
-            pub.temp = null;
+            pub.empresa = null;
             pub.listaitens = null;
             pub.cliente = 0;
             pub.produto = 0;

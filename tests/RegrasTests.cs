@@ -154,7 +154,7 @@ namespace ZenlaLia.Tests
             Aparelho.Menu("mmenu_venda_envpedidos");
 
             Assert.Contains("dialogo: AVISO!! - Gravar Produto 10 - APIExec: Duplicate entry '1-1'", Aparelho.Tela());
-            Assert.Single(bdados.ListarVendasNaoEnvidadas());
+            Assert.Single(bdados.ListarVendasNaoEnviadas());
             Assert.Equal(0, Apoio.LerServidor("SELECT * FROM vendasitens;").Rows.Count);
             Aparelho.Dialogo(true);
             Assert.DoesNotContain("dialogo:", Aparelho.Tela());

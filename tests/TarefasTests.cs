@@ -248,7 +248,7 @@ namespace ZenlaLia.Tests
 
             AbrirMenu("tvopcoes", "mmenu_venda_recrem");
             Aparelho.Linha(1);
-            Assert.Equal(new long[] { 2 }, bdados.ListarVendasNaoEnvidadas().Select(v => v.controle));
+            Assert.Equal(new long[] { 2 }, bdados.ListarVendasNaoEnviadas().Select(v => v.controle));
             Assert.Empty(Aparelho.Falhas);
         }
 
@@ -275,7 +275,7 @@ namespace ZenlaLia.Tests
             Assert.Equal(2, Apoio.LerServidor("SELECT * FROM vendasitens WHERE Controle = 8;").Rows.Count);
             Assert.Equal("3333333-3", Apoio.LerServidor("SELECT * FROM clientes WHERE Cliente = 41;").Rows[0]["RUC"]);
             Assert.Equal("40", Apoio.LerServidor("SELECT * FROM vendas WHERE Controle = 9;").Rows[0]["Cliente"].ToString());
-            Assert.Empty(bdados.ListarVendasNaoEnvidadas());
+            Assert.Empty(bdados.ListarVendasNaoEnviadas());
             Assert.False(bdados.LocalizarCliente(41).novo);
             Assert.Empty(Aparelho.Falhas);
         }
